@@ -23,9 +23,9 @@ namespace renvofen.micaps3
             string startpath = "error";
             startpath = Application.StartupPath + "\\modual\\geolayer";
             startpath = Application.StartupPath;
-            IniFile m_IniFile = new IniFile(startpath + "\\geoLayer.ini");
+            IniFile m_IniFile = new IniFile(Path.Combine(startpath, "geoLayer.ini"));
 
-            string filename = startpath + "\\geoLayer.ini";
+            string filename = Path.Combine(startpath, "geoLayer.ini");
             if (!File.Exists(filename))
             {
                 MessageBox.Show("Geolayer配置文件不存在");

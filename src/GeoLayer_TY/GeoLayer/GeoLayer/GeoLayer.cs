@@ -193,7 +193,7 @@ namespace renvofen.micaps3
         {
             DateTime timeRet = new DateTime(1, 1, 1, 0, 0, 0);
             string fn = filename;
-            fn = fn.Substring(fn.LastIndexOf('\\') + 1, fn.Length - fn.LastIndexOf('\\') - 1);
+            fn = fn.Substring(fn.LastIndexOf(Path.DirectorySeparatorChar) + 1, fn.Length - fn.LastIndexOf(Path.DirectorySeparatorChar) - 1);
             basetime = DateTime.MinValue;
             fcstminutes = -1;
             if (fn.Length == 12)
@@ -226,7 +226,7 @@ namespace renvofen.micaps3
         {
 
             string s = fullPathFile;
-            s = s.Substring(0, s.LastIndexOf('\\'));
+            s = s.Substring(0, s.LastIndexOf(Path.DirectorySeparatorChar));
             string[] filenames;
             filenames = Directory.GetFiles(s, "*.*");
             Array.Sort(filenames);
