@@ -68,7 +68,7 @@ namespace renvofen.micaps3
 
                 if (property.面填充)
                 {
-                    layerUser.Style.Fill = new SolidBrush(Color.FromArgb(0, property.面的填充色));
+                    layerUser.Style.Fill = new SolidBrush(property.面的填充色);
                 }
                 else
                 {
