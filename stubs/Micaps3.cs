@@ -87,10 +87,11 @@ namespace renvofen.micaps3
             foreach (string raw in File.ReadAllLines(path))
             {
                 string line = raw.Trim();
+                int equals = line.IndexOf('=');
                 if (line.StartsWith("[") && line.EndsWith("]"))
                     current = line.Substring(1, line.Length - 2).Trim();
-                else if (current == section.Trim() && line.IndexOf('=') > 0 && line.Substring(0, line.IndexOf('=')).Trim() == key.Trim())
-                    return line.Substring(line.IndexOf('=') + 1).Trim();
+                else if (current == section.Trim() && equals > 0 && line.Substring(0, equals).Trim() == key.Trim())
+                    return line.Substring(equals + 1).Trim();
             }
             return defaultValue;
         }
