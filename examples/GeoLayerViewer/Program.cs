@@ -31,10 +31,11 @@ namespace renvofen.micaps3
             panel.Paint += (sender, e) =>
             {
                 map.originalMapSize = panel.ClientSize;
+                var pDC = new GLGraphics(e.Graphics);
                 foreach (C_ChartBase layer in layers)
                 {
                     layer.map = map;
-                    layer.Draw(new GLGraphics(e.Graphics));
+                    layer.Draw(pDC);
                 }
             };
             descriptions.SelectedIndexChanged += (sender, e) => grid.SelectedObject = layers[descriptions.SelectedIndex].GetPropertyInstance();
