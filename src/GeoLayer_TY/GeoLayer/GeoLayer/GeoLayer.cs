@@ -191,7 +191,7 @@ namespace renvofen.micaps3
 
         public override DateTime getDateTimeFromFilename(string filename, out DateTime basetime, out int fcstminutes)
         {
-            DateTime timeRet = new DateTime(1, 1, 1, 0, 0, 0);
+            DateTime timeRet = DateTime.MinValue;
             string fn = filename;
             fn = fn.Substring(fn.LastIndexOf(Path.DirectorySeparatorChar) + 1, fn.Length - fn.LastIndexOf(Path.DirectorySeparatorChar) - 1);
             basetime = DateTime.MinValue;
@@ -232,7 +232,6 @@ namespace renvofen.micaps3
             Array.Sort(filenames);
 
 
-            DateTime todaydirTime = new DateTime(1, 1, 1, 0, 0, 0);
             DateTime dt;
             TimeSpan span, minSpan;
             string filenameRet = "--";
@@ -245,7 +244,7 @@ namespace renvofen.micaps3
             for (int i = 0; i < filenames.Length; i++)
             {
                 dt = getDateTimeFromFilename(filenames[i], out basetime, out fhour);
-                if (dt == todaydirTime) { realInterval = minMinutes; return filenameRet; }
+                if (dt == DateTime.MinValue) { realInterval = minMinutes; return filenameRet; }
                 span = dt - specialTime;
                 minutes = span.TotalMinutes;
                 if (minutes < 0) minutes = -minutes;
