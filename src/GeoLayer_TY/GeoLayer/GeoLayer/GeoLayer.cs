@@ -35,7 +35,7 @@ namespace renvofen.micaps3
 
             LayerZOrder layerZ_Order = new LayerZOrder();
             layerZ_Order.obj = this;
-            layerZ_Order.zOrder = 121; ;
+            layerZ_Order.zOrder = 121;
             list.Add(layerZ_Order);
         }
 
@@ -192,8 +192,7 @@ namespace renvofen.micaps3
         public override DateTime getDateTimeFromFilename(string filename, out DateTime basetime, out int fcstminutes)
         {
             DateTime timeRet = DateTime.MinValue;
-            string fn = filename;
-            fn = fn.Substring(fn.LastIndexOf(Path.DirectorySeparatorChar) + 1, fn.Length - fn.LastIndexOf(Path.DirectorySeparatorChar) - 1);
+            string fn = filename.Substring(filename.LastIndexOf(Path.DirectorySeparatorChar) + 1, filename.Length - filename.LastIndexOf(Path.DirectorySeparatorChar) - 1);
             basetime = DateTime.MinValue;
             fcstminutes = -1;
             if (fn.Length == 12)
@@ -225,30 +224,25 @@ namespace renvofen.micaps3
         public override string getFilenameByTimeInterval(string fullPathFile, int prevOrNext, DateTime specialTime, out double realInterval)
         {
 
-            string s = fullPathFile;
-            s = s.Substring(0, s.LastIndexOf(Path.DirectorySeparatorChar));
-            string[] filenames;
-            filenames = Directory.GetFiles(s, "*.*");
+            string directory = fullPathFile.Substring(0, fullPathFile.LastIndexOf(Path.DirectorySeparatorChar));
+            string[] filenames = Directory.GetFiles(directory, "*.*");
             Array.Sort(filenames);
 
 
             DateTime dt;
-            TimeSpan span, minSpan;
             string filenameRet = "--";
             int minIndex = 0;
-            minSpan = TimeSpan.MaxValue;
-            double minMinutes = minSpan.TotalMinutes;
+            double minMinutes = TimeSpan.MaxValue.TotalMinutes;
             double minutes;
             DateTime basetime;
-            int fhour;
+            int fcstminutes;
             for (int i = 0; i < filenames.Length; i++)
             {
-                dt = getDateTimeFromFilename(filenames[i], out basetime, out fhour);
+                dt = getDateTimeFromFilename(filenames[i], out basetime, out fcstminutes);
                 if (dt == DateTime.MinValue) { realInterval = minMinutes; return filenameRet; }
-                span = dt - specialTime;
-                minutes = span.TotalMinutes;
+                minutes = (dt - specialTime).TotalMinutes;
                 if (minutes < 0) minutes = -minutes;
-                if (minMinutes > minutes) { minMinutes = minutes; minIndex = i; };
+                if (minMinutes > minutes) { minMinutes = minutes; minIndex = i; }
             }
 
             realInterval = minMinutes;
