@@ -20,9 +20,7 @@ namespace renvofen.micaps3
 
         public C_GeoLayer_Property()
         {
-            string startpath = "error";
-            startpath = Application.StartupPath + "\\modual\\geolayer";
-            startpath = Application.StartupPath;
+            string startpath = Application.StartupPath;
             IniFile m_IniFile = new IniFile(Path.Combine(startpath, "geoLayer.ini"));
 
             string filename = Path.Combine(startpath, "geoLayer.ini");
