@@ -183,7 +183,3 @@ namespace SharpMap.Data.Providers
         }
     }
 }
-
-// Namespaces named by the plug-in's usings; the stand-in needs nothing in them.
-namespace SharpMap.Geometries { internal class Unused { } }
-namespace SharpMap.Rendering.Thematics { internal class Unused { } }

@@ -9,8 +9,6 @@ using SharpMap;
 using SharpMap.Layers;
 using SharpMap.Data;
 using SharpMap.Data.Providers;
-using SharpMap.Geometries;
-using SharpMap.Rendering.Thematics;
 using SharpMap.Styles;
 
 namespace renvofen.micaps3
