@@ -190,7 +190,7 @@ namespace renvofen.micaps3
         public override DateTime getDateTimeFromFilename(string filename, out DateTime basetime, out int fcstminutes)
         {
             DateTime timeRet = DateTime.MinValue;
-            string fn = filename.Substring(filename.LastIndexOf(Path.DirectorySeparatorChar) + 1, filename.Length - filename.LastIndexOf(Path.DirectorySeparatorChar) - 1);
+            string fn = filename.Substring(filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             basetime = DateTime.MinValue;
             fcstminutes = -1;
             if (fn.Length == 12)
